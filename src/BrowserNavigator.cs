@@ -36,9 +36,7 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
             // to or removed from a non-null instance.
             set
             {
-                // Assigning a second browser without first setting null leaves the old browser
-                // subscribed. The new one is then subscribed as well.
-                if (value == null)
+                if (browser != null)
                 {
                     UnsubscribeEvents();
                 }

@@ -9,7 +9,7 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
             // Include patterns are anchored at both ends and accept only these host names or their
             // subdomains, with an optional port; a user-info "@" is not allowed before the host.
             Filter.Include.Add(@"^http(s|)\:\/\/([^\/\?#@\:\s]+\.)*erpsuite\.example(\:\d+)?([\/\?#].*)?$");
-            Filter.Include.Add(@"^https*\:\/\/([^\/\?#@\:\s]+\.)*vendorgroup\.example(\:\d+)?([\/\?#].*)?$");
+            Filter.Include.Add(@"^http(s|)\:\/\/([^\/\?#@\:\s]+\.)*vendorgroup\.example(\:\d+)?([\/\?#].*)?$");
         }
 
         protected override void InitializationCompleted(object sender, CoreWebView2InitializationCompletedEventArgs e)

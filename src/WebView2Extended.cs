@@ -253,12 +253,16 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
             }
             else
             {
+                // Cancelled and failed navigations return before the SSL evaluation; a main
+                // navigation that ends so is closed too, so the next navigation resets the counters.
+                if (MainNavigationId == e.NavigationId)
+                {
+                    MainNavigationId = null;
+                }
+
                 if (e.WebErrorStatus == CoreWebView2WebErrorStatus.OperationCanceled)
                 {
                     Stage = BrowserStage.NavigationCanceled;
-                    // Cancelled and failed navigations return before the SSL evaluation, so
-                    // MainNavigationId stays set and the next navigation does not reset the
-                    // counters.
                     return;
                 }
                 else
