@@ -475,14 +475,14 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
         }
 
         /// <summary>
-        /// Pressing Enter navigates to the typed text. The Uri constructor throws on text that is
-        /// not an absolute URI, and that exception is not caught here.
+        /// Pressing Enter navigates to the typed text. Text that is not an absolute URI is
+        /// ignored.
         /// </summary>
         private void AddressTextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyCode == Keys.Return)
+            if (e.KeyCode == Keys.Return && Uri.TryCreate(AddressTextBox.Text, UriKind.Absolute, out Uri uri))
             {
-                browser?.NavigateAsync(new Uri(AddressTextBox.Text));
+                browser?.NavigateAsync(uri);
             }
         }
 

@@ -462,10 +462,10 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
 
         protected X509Certificate2 GetCertificate()
         {
-            // The certificate is fetched only once per page, and only for sources that are not
-            // file, UNC or loopback addresses. This makes a blocking HTTP request with a 5 s
-            // timeout and no redirects.
-            if (certificate == null && !Source.IsFile && !Source.IsUnc && !Source.IsLoopback)
+            // The certificate is fetched only once per page, and only for sources that are set and
+            // not empty, file, UNC or loopback addresses. This makes a blocking HTTP request with a
+            // 5 s timeout and no redirects.
+            if (certificate == null && Source != null && !Source.IsEmpty() && !Source.IsFile && !Source.IsUnc && !Source.IsLoopback)
             {
                 var request = (HttpWebRequest)WebRequest.Create(Source);
                 request.AllowAutoRedirect = false;
@@ -475,8 +475,11 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
                 response.Close();
 
                 // ServicePoint.Certificate holds the certificate that the server presented on the
-                // connection used by this request.
-                certificate = new X509Certificate2(request.ServicePoint?.Certificate);
+                // connection used by this request; a plain HTTP page has none and gives null.
+                if (request.ServicePoint?.Certificate != null)
+                {
+                    certificate = new X509Certificate2(request.ServicePoint.Certificate);
+                }
             }
 
             return certificate;

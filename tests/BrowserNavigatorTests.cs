@@ -109,6 +109,10 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Tests
                     address.Text = server.Url(Host.Portal, "/b");
                     Host.Press(address, Keys.Return);
                     Assert.Equal("/b", browser.Source.AbsolutePath);
+                    // A bare host name is no absolute address: Enter leaves the page as it is.
+                    address.Text = Host.Portal;
+                    Host.Press(address, Keys.Return);
+                    Assert.Equal("/b", browser.Source.AbsolutePath);
 
                     ((ToolStripButton)navigator.Items["GoBackButton"]).PerformClick();
                     Assert.Equal("/", browser.Source.AbsolutePath);

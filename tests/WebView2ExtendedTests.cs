@@ -111,11 +111,18 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Tests
             Host.Sta(() =>
             {
                 using (var https = new TestServer(true))
+                using (var http = new TestServer())
                 using (var browser = Host.Browser<WebView2Extended>())
                 {
                     https.Add("/", "<p>secure</p>");
+                    http.Add("/", "<p>plain</p>");
                     string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".html");
                     File.WriteAllText(file, "<p>local</p>");
+
+                    // No page yet, and a plain HTTP page, have no certificate.
+                    Assert.Null(browser.Certificate);
+                    browser.Go(http.Url(Host.Portal, "/"));
+                    Assert.Null(browser.Certificate);
 
                     browser.Go(https.Url(Host.Portal, "/"));
                     Assert.Equal(Host.Certificate.Thumbprint, browser.Certificate.Thumbprint);
