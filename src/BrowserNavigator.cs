@@ -343,7 +343,7 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
             UpdateControls();
         }
 
-        private void Browser_SSLStatusChanged(object sender, SSLContent sSLContent)
+        private void Browser_SSLStatusChanged(object sender, SSLContent sslContent)
         {
             UpdateControls();
         }

@@ -79,20 +79,20 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
         public string ErrorText => navigateStatus?.Text;
 
 
-        private SSLContent sSLStatus = SSLContent.NoSSL;
+        private SSLContent sslStatus = SSLContent.NoSSL;
         [System.ComponentModel.Browsable(false)]
         public SSLContent SSLStatus
         {
             get
             {
-                return sSLStatus;
+                return sslStatus;
             }
 
             private set
             {
-                sSLStatus = value;
+                sslStatus = value;
 
-                SSLStatusChanged?.Invoke(this, sSLStatus);
+                SSLStatusChanged?.Invoke(this, sslStatus);
             }
         }
 
@@ -489,7 +489,7 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
 
         public delegate void ErrorStatusChangedEventHandler(object sender, WebView2NavigateStatus navigateStatus);
 
-        public delegate void SSLStatusChangedEventHandler(object sender, SSLContent sSLContent);
+        public delegate void SSLStatusChangedEventHandler(object sender, SSLContent sslContent);
 
 	}
 }
