@@ -471,8 +471,7 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
                 request.AllowAutoRedirect = false;
                 request.Timeout = 5000;
 
-                var response = (HttpWebResponse)request.GetResponse();
-                response.Close();
+                request.GetResponse().Close();
 
                 // ServicePoint.Certificate holds the certificate that the server presented on the
                 // connection used by this request; a plain HTTP page has none and gives null.
