@@ -293,7 +293,7 @@ namespace PELSANIA.RALSAVEL.RD.WebView2.Controls
             // The enum member's DescriptionAttribute text is found by reflection and appended to
             // the tooltip. With no browser, or a member that has no DescriptionAttribute,
             // description is null and the tooltip ends with just a period.
-            string description = browser?.SSLStatus.GetType().GetMember(browser?.SSLStatus.ToString()).FirstOrDefault()?.GetCustomAttribute<DescriptionAttribute>()?.Description;
+            string description = browser?.SSLStatus.GetType().GetMember(browser.SSLStatus.ToString()).FirstOrDefault()?.GetCustomAttribute<DescriptionAttribute>()?.Description;
             SecurityImage.ToolTipText = $"Kliknij tu aby zobaczyć certyfikat strony.\n{description}.";
 
             // Stages not listed here leave the message and action icon as they were. Initializing
